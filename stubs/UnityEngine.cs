@@ -120,6 +120,7 @@ namespace UnityEngine
         public AudioSource audio => (AudioSource)GetComponent(typeof(AudioSource));
 
         public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
+        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
 
         public Component AddComponent(Type type)
         {
@@ -139,7 +140,7 @@ namespace UnityEngine
         public Renderer renderer => (Renderer)GetComponent(typeof(Renderer));
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T GetComponent<T>() where T : Component => (T)GetComponent(typeof(T));
+        public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
     }
 
     public class Behaviour : Component
