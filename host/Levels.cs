@@ -9,7 +9,7 @@ public static class Levels
 {
     public static int level, frames, loads;
     public static bool quit;
-    public static GameObject splash, walker, mist, music, statue, wall, water, gui;
+    public static GameObject splash, walker, mist, music, statue, wall, water;
 
     public static void Load(int index)
     {
@@ -79,8 +79,7 @@ public static class Levels
         Add<Renderer>(water).sharedMaterial = new Material();
         Add<WaterColor>(water);
         Add<EndController>(new GameObject("end"));
-        gui = new GameObject("gui");
-        var guiController = Add<GUIController>(gui);
+        var guiController = Add<GUIController>(new GameObject("gui"));
         guiController.CnStyle = Style();
         guiController.EnStyle = Style();
         guiController.NormalStyle = Style();

@@ -25,9 +25,8 @@ while (!Levels.quit && (line = Console.ReadLine()) != null)
     {
         var move = Levels.walker.GetComponent<Move>();
         Console.WriteLine($"  walker at {Levels.walker.transform.position}, heading {Levels.walker.transform.rotation.eulerAngles.y:0.0}, speed {move.speed:0.00}, " + (move.isWalking ? "walking" : "standing"));
-        var eyes = Levels.mist.GetComponent<MistController>().eyes.GetComponent<Camera>();
-        var flare = Levels.mist.GetComponent<MistController>().sun.GetComponent<LensFlare>();
-        Console.WriteLine($"  mist: fog {RenderSettings.fogColor}, density {RenderSettings.fogDensity:0.000}, far clip {eyes.farClipPlane:0.0}, flare {flare.brightness:0.00}, " + (Levels.mist.GetComponent<MistController>().isDay ? "day" : "night"));
+        var mist = Levels.mist.GetComponent<MistController>();
+        Console.WriteLine($"  mist: fog {RenderSettings.fogColor}, density {RenderSettings.fogDensity:0.000}, far clip {mist.eyes.GetComponent<Camera>().farClipPlane:0.0}, flare {mist.sun.GetComponent<LensFlare>().brightness:0.00}, " + (mist.isDay ? "day" : "night"));
         Console.WriteLine($"  notes played: {AudioSource.played.Count}" + string.Concat(AudioSource.played.TakeLast(3).Select(n => $"; {n.clip.name} volume {n.volume:0.00} pitch {n.pitch:0.00}")));
         Console.WriteLine($"  statue: {Engine.objects.Count(o => o.name == "statue brick(Clone)")} bricks, highest {EndController.highestBrick:0.00}");
         Console.WriteLine($"  end: started {EndController.ifEndStarted}, ended {EndController.ifEnd}, timer {EndController.endTimer:0.00}; wall at {Levels.wall.transform.position.y:0.00}");
