@@ -17,11 +17,11 @@ public class LiveBrickController : MonoBehaviour {
 
     public virtual void Update() {
         if (isPlaying) timer += Time.deltaTime;
-        // After the note, it checks the height each frame; more than 5 frames without falling
+        // After the note, it checks the height each frame; more than 5 frames without moving
         // counts as at rest.
         if (timer > 3) {
             isPlaying = false;
-            if (lastHeight - transform.position.y > 0.00001f) lastHeight = transform.position.y;
+            if (Mathf.Abs(lastHeight - transform.position.y) > 0.00001f) lastHeight = transform.position.y;
             else {
                 timeCounter++;
                 if (timeCounter > 5) {

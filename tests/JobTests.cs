@@ -298,6 +298,16 @@ public class JobTests
         var stop = Walker.position;
         Run(60, KeyCode.W);
         Assert.Equal(stop, Walker.position);
+
+        // A brick knocked in flight keeps its body until it has landed and settled.
+        int count = Named("live brick(Clone)").Count;
+        while (Named("live brick(Clone)").Count == count) Run(1);
+        var knocked = Named("live brick(Clone)").Last();
+        knocked.GetComponent<LiveBrickController>().OnCollisionEnter(new Collision());
+        Run(200);
+        Assert.NotNull(knocked.GetComponent<Rigidbody>());
+        Run(250);
+        Assert.Null(knocked.GetComponent<Rigidbody>());
     }
 
     [Fact]
