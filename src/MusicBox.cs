@@ -27,7 +27,7 @@ public class MusicBox : UnityEngine.MonoBehaviour
     {
         noteChooser = 0;
         // Seeds every slot in 7..27, because Random.Range with ints excludes the upper bound.
-        for (; noteChooser < UnityScript.Lang.Extensions.get_length(chosenNotes); noteChooser++)
+        for (; noteChooser < chosenNotes.Length; noteChooser++)
             chosenNotes[noteChooser] = UnityEngine.Random.Range(7, 28);
 
         noteChooser = 0;
@@ -74,7 +74,7 @@ public class MusicBox : UnityEngine.MonoBehaviour
 
 
             chosenNotesTotal = 0;
-            for (int a = 0; a < ((System.Array)chosenNotes).Length; a++)
+            for (int a = 0; a < chosenNotes.Length; a++)
             {
                 chosenNotesTotal += chosenNotes[a];
             }
@@ -83,9 +83,9 @@ public class MusicBox : UnityEngine.MonoBehaviour
             // The new note stays within 7 of the pool average. Day keeps it in 14..26 and night in
             // 7..19, since the upper bound is excluded. The average uses integer division.
             if (((MistController)(Mist.GetComponent(typeof(MistController)))).isDay)
-                chosenNotes[noteChooser] = UnityEngine.Random.Range(UnityEngine.Mathf.Max(7 * 2, chosenNotesTotal / ((System.Array)chosenNotes).Length - 7), UnityEngine.Mathf.Min(chosenNotesTotal / ((System.Array)chosenNotes).Length + 7, 27));
+                chosenNotes[noteChooser] = UnityEngine.Random.Range(UnityEngine.Mathf.Max(7 * 2, chosenNotesTotal / chosenNotes.Length - 7), UnityEngine.Mathf.Min(chosenNotesTotal / chosenNotes.Length + 7, 27));
             else
-                chosenNotes[noteChooser] = UnityEngine.Random.Range(UnityEngine.Mathf.Max(7, chosenNotesTotal / ((System.Array)chosenNotes).Length - 7), UnityEngine.Mathf.Min(chosenNotesTotal / ((System.Array)chosenNotes).Length + 7, 20));
+                chosenNotes[noteChooser] = UnityEngine.Random.Range(UnityEngine.Mathf.Max(7, chosenNotesTotal / chosenNotes.Length - 7), UnityEngine.Mathf.Min(chosenNotesTotal / chosenNotes.Length + 7, 20));
 
 
             if (!(isEmptyBeat))
@@ -104,17 +104,17 @@ public class MusicBox : UnityEngine.MonoBehaviour
             {
                 // The -5 offset relies on every chosen note being at least 7, so the index stays
                 // in range.
-                player[playerChooser + ((System.Array)player).Length / 2].audio.clip = notes[chosenNotes[noteChooser] - 5];
-                player[playerChooser + ((System.Array)player).Length / 2].audio.volume = theVolume - (float)0.2;
-                player[playerChooser + ((System.Array)player).Length / 2].audio.pitch = UnityEngine.Mathf.Max(1 + walker.transform.position.y / 200, (float)0.3);
-                player[playerChooser + ((System.Array)player).Length / 2].audio.Play();
+                player[playerChooser + player.Length / 2].audio.clip = notes[chosenNotes[noteChooser] - 5];
+                player[playerChooser + player.Length / 2].audio.volume = theVolume - (float)0.2;
+                player[playerChooser + player.Length / 2].audio.pitch = UnityEngine.Mathf.Max(1 + walker.transform.position.y / 200, (float)0.3);
+                player[playerChooser + player.Length / 2].audio.Play();
             }
 
 
             // The bar, the source pool and the note pool each cycle at their own length.
             partCounter = (partCounter + 1) % 8;
-            playerChooser = (playerChooser + 1) % (((System.Array)player).Length / 2);
-            noteChooser = (noteChooser + 1) % ((System.Array)chosenNotes).Length;
+            playerChooser = (playerChooser + 1) % (player.Length / 2);
+            noteChooser = (noteChooser + 1) % chosenNotes.Length;
         }
     }
 }
