@@ -56,14 +56,14 @@ public class MusicBox : UnityEngine.MonoBehaviour
 
                 if (partCounter == 4)
                 {
-                    theVolume = (float)0.9;
+                    theVolume = 0.9f;
                 }
 
                 isEmptyBeat = false;
             }
             else
             {
-                theVolume -= (float)0.1;
+                theVolume -= 0.1f;
                 // When beat 3 follows a sounded beat, the previous beat's empty flag is kept
                 // instead of being drawn again.
                 if (!(partCounter % 4 == 3 && !(isEmptyBeat)))
@@ -93,8 +93,8 @@ public class MusicBox : UnityEngine.MonoBehaviour
                 player[playerChooser].audio.clip = notes[chosenNotes[noteChooser]];
                 player[playerChooser].audio.volume = theVolume;
                 player[playerChooser].audio.pitch = 1 + walker.transform.position.y / 200;
-                if (player[playerChooser].audio.pitch < (float)0.3)
-                    player[playerChooser].audio.pitch = (float)0.3;
+                if (player[playerChooser].audio.pitch < 0.3f)
+                    player[playerChooser].audio.pitch = 0.3f;
 
                 player[playerChooser].audio.Play();
             }
@@ -105,8 +105,8 @@ public class MusicBox : UnityEngine.MonoBehaviour
                 // The -5 offset relies on every chosen note being at least 7, so the index stays
                 // in range.
                 player[playerChooser + player.Length / 2].audio.clip = notes[chosenNotes[noteChooser] - 5];
-                player[playerChooser + player.Length / 2].audio.volume = theVolume - (float)0.2;
-                player[playerChooser + player.Length / 2].audio.pitch = UnityEngine.Mathf.Max(1 + walker.transform.position.y / 200, (float)0.3);
+                player[playerChooser + player.Length / 2].audio.volume = theVolume - 0.2f;
+                player[playerChooser + player.Length / 2].audio.pitch = UnityEngine.Mathf.Max(1 + walker.transform.position.y / 200, 0.3f);
                 player[playerChooser + player.Length / 2].audio.Play();
             }
 

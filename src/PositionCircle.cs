@@ -114,8 +114,8 @@ public class PositionCircle : UnityEngine.MonoBehaviour
         }
         else
         {
-            ((CharacterMotor)(GetComponent(typeof(CharacterMotor)))).jumping.baseHeight = (float)0.75;
-            ((CharacterMotor)(GetComponent(typeof(CharacterMotor)))).jumping.extraHeight = (float)0.75;
+            ((CharacterMotor)(GetComponent(typeof(CharacterMotor)))).jumping.baseHeight = 0.75f;
+            ((CharacterMotor)(GetComponent(typeof(CharacterMotor)))).jumping.extraHeight = 0.75f;
         }
 
 
@@ -132,15 +132,15 @@ public class PositionCircle : UnityEngine.MonoBehaviour
             ((Archive)(GetComponent(typeof(Archive)))).saveTimer2 = 150;
             // Each axis is written separately because Vector3 is a struct: the copy must be
             // assigned back to transform.position.
-            float newX = (float)62.5;
+            float newX = 62.5f;
             UnityEngine.Vector3 positionX = transform.position;
             positionX.x = newX;
             transform.position = positionX;
-            int newY = (int)(10 * 10);
+            int newY = 10 * 10;
             UnityEngine.Vector3 positionY = transform.position;
             positionY.y = newY;
             transform.position = positionY;
-            int newZ = (int)(962 / 2);
+            int newZ = 962 / 2;
             UnityEngine.Vector3 positionZ = transform.position;
             positionZ.z = newZ;
             transform.position = positionZ;
@@ -166,7 +166,7 @@ public class PositionCircle : UnityEngine.MonoBehaviour
             UnityEngine.Vector3 positionY = transform.position;
             positionY.y = newY;
             transform.position = positionY;
-            float newZ = (float)595.5;
+            float newZ = 595.5f;
             UnityEngine.Vector3 positionZ = transform.position;
             positionZ.z = newZ;
             transform.position = positionZ;
