@@ -20,7 +20,7 @@ public class BrickCreator : MonoBehaviour {
              if (timer > 1) { 
                  // The integer overload of Random.Range excludes the max, so offsets run -10 to 9;
                  // the rotation is unnormalised and Unity normalises it.
-                 GameObject newBrick = ((GameObject)Object.Instantiate(theBrick, theWalker.transform.position + new Vector3(Random.Range(-10, 10), 50, Random.Range(-10, 10)), new Quaternion(Random.Range(0, 1f), Random.Range(0, 1f), Random.Range(0, 1f), 1))); 
+                 Object.Instantiate(theBrick, theWalker.transform.position + new Vector3(Random.Range(-10, 10), 50, Random.Range(-10, 10)), new Quaternion(Random.Range(0, 1f), Random.Range(0, 1f), Random.Range(0, 1f), 1)); 
                  timer = 0; 
                  number++; 
              } 

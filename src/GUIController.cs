@@ -58,17 +58,14 @@ public class GUIController : MonoBehaviour {
                     if (startTimer > 0) startTimer -= Time.deltaTime;
                     else isStarted = true;
                 }
-                var currentBrightness = startTimer / 4;
                 var brightness = CnStyle.normal.textColor;
-                brightness.a = currentBrightness;
+                brightness.a = startTimer / 4;
                 CnStyle.normal.textColor = brightness;
-                var currentBrightness2 = startTimer / 4;
                 var brightness2 = EnStyle.normal.textColor;
-                brightness2.a = currentBrightness2;
+                brightness2.a = startTimer / 4;
                 EnStyle.normal.textColor = brightness2;
-                var currentBrightness3 = startTimer / 4;
                 var brightness3 = NormalStyle.normal.textColor;
-                brightness3.a = currentBrightness3;
+                brightness3.a = startTimer / 4;
                 NormalStyle.normal.textColor = brightness3;
                 
             }
@@ -84,17 +81,14 @@ public class GUIController : MonoBehaviour {
                     // from zero.
                     if (startTimer < 4) {
                         startTimer += Time.deltaTime;
-                        var currentBrightness = startTimer / 4;
                         var brightness = CnStyle.normal.textColor;
-                        brightness.a = currentBrightness;
+                        brightness.a = startTimer / 4;
                         CnStyle.normal.textColor = brightness;
-                        var currentBrightness2 = startTimer / 4;
                         var brightness2 = EnStyle.normal.textColor;
-                        brightness2.a = currentBrightness2;
+                        brightness2.a = startTimer / 4;
                         EnStyle.normal.textColor = brightness2;
-                        var currentBrightness3 = startTimer / 4;
                         var brightness3 = NormalStyle.normal.textColor;
-                        brightness3.a = currentBrightness3;
+                        brightness3.a = startTimer / 4;
                         NormalStyle.normal.textColor = brightness3;
                     }
                     else if (Input.GetKey(KeyCode.Escape)) showThanks = true;
@@ -102,17 +96,14 @@ public class GUIController : MonoBehaviour {
                 }
                 else {
                     startTimer -= Time.deltaTime;
-                    var currentBrightness = startTimer / 4;
                     var brightness = CnStyle.normal.textColor;
-                    brightness.a = currentBrightness;
+                    brightness.a = startTimer / 4;
                     CnStyle.normal.textColor = brightness;
-                    var currentBrightness2 = startTimer / 4;
                     var brightness2 = EnStyle.normal.textColor;
-                    brightness2.a = currentBrightness2;
+                    brightness2.a = startTimer / 4;
                     EnStyle.normal.textColor = brightness2;
-                    var currentBrightness3 = startTimer / 4;
                     var brightness3 = NormalStyle.normal.textColor;
-                    brightness3.a = currentBrightness3;
+                    brightness3.a = startTimer / 4;
                     NormalStyle.normal.textColor = brightness3;
                     // Reloading the scene restarts the whole game, including the statics reset by
                     // EndController.

@@ -26,7 +26,7 @@ public class Move : MonoBehaviour
         }
         CharacterMotor motor = (CharacterMotor) this.GetComponent(typeof (CharacterMotor));
         CharacterController controller = (CharacterController) this.GetComponent(typeof (CharacterController));
-        this.isWalkerGrouded = ((CharacterController) this.GetComponent(typeof (CharacterController))).isGrounded;
+        this.isWalkerGrouded = controller.isGrounded;
         if (controller.isGrounded)
         {
             this.fallingTime = 0;

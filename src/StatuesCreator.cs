@@ -37,7 +37,6 @@ public class StatuesCreator : UnityEngine.MonoBehaviour
         changeTimer += UnityEngine.Time.deltaTime;
 
         timer += UnityEngine.Time.deltaTime;
-        UnityEngine.GameObject brick;
         // The spawner stays half a unit above the highest brick. Its x/z scatter grows with
         // height, e.g. pile height 29.5 gives y 30 and a spread of ±10.
         float newY = EndController.highestBrick + 0.5f;
@@ -50,7 +49,7 @@ public class StatuesCreator : UnityEngine.MonoBehaviour
         if (number < maxNumber && !(timer <= 0.5f))
         {
             // The quaternion is not normalized.
-            brick = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(theBrick, transform.position + new UnityEngine.Vector3(UnityEngine.Random.Range(-theDegree, theDegree), 0, UnityEngine.Random.Range(-theDegree, theDegree)), new UnityEngine.Quaternion(UnityEngine.Random.Range(0, 1f), UnityEngine.Random.Range(0, 1f), UnityEngine.Random.Range(0, 1f), 1));
+            UnityEngine.Object.Instantiate(theBrick, transform.position + new UnityEngine.Vector3(UnityEngine.Random.Range(-theDegree, theDegree), 0, UnityEngine.Random.Range(-theDegree, theDegree)), new UnityEngine.Quaternion(UnityEngine.Random.Range(0, 1f), UnityEngine.Random.Range(0, 1f), UnityEngine.Random.Range(0, 1f), 1));
             timer = 0;
             number += 1;
         }
