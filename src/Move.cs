@@ -26,7 +26,7 @@ public class Move : MonoBehaviour
         }
         CharacterMotor motor = (CharacterMotor) this.GetComponent(typeof (CharacterMotor));
         CharacterController controller = (CharacterController) this.GetComponent(typeof (CharacterController));
-        this.isWalkerGrouded = controller.isGrounded;
+        this.isWalkerGrounded = controller.isGrounded;
         if (controller.isGrounded)
         {
             this.fallingTime = 0;
@@ -107,5 +107,5 @@ public class Move : MonoBehaviour
     private Vector3 moveDirection;
 
     [HideInInspector]
-    public bool isWalkerGrouded;
+    public bool isWalkerGrounded;
 }

@@ -41,7 +41,7 @@ public class MusicBox : UnityEngine.MonoBehaviour
         // so a note plays every frame.
         playGap = (10 - ((Move)(walker.GetComponent(typeof(Move)))).speed) * (200 - walker.transform.position.y) / 1000;
         // Standing on the ground resets the bar, so the next movement starts on an accented beat.
-        if (!((Move)(walker.GetComponent(typeof(Move)))).isWalking && ((Move)(walker.GetComponent(typeof(Move)))).isWalkerGrouded)
+        if (!((Move)(walker.GetComponent(typeof(Move)))).isWalking && ((Move)(walker.GetComponent(typeof(Move)))).isWalkerGrounded)
         {
             partCounter = 0;
         }

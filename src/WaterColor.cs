@@ -8,13 +8,13 @@ public class WaterColor : UnityEngine.MonoBehaviour
     private float colorR;
     private float colorG;
     private float colorB;
-    private float color1;
-    private float color2;
+    private float colorMin;
+    private float colorMax;
 
     public virtual void Start()
     {
-        color1 = 0.3f;
-        color2 = 0.7f;
+        colorMin = 0.3f;
+        colorMax = 0.7f;
         colorR = 0.5f;
         colorG = 0.5f;
         colorB = 0.5f;
@@ -26,9 +26,9 @@ public class WaterColor : UnityEngine.MonoBehaviour
         colorR += (1 - UnityEngine.Random.Range(0, 3)) / 200f;
         colorG += (1 - UnityEngine.Random.Range(0, 3)) / 200f;
         colorB += (1 - UnityEngine.Random.Range(0, 3)) / 200f;
-        colorR = UnityEngine.Mathf.Max(color1, UnityEngine.Mathf.Min(color2, colorR));
-        colorG = UnityEngine.Mathf.Max(color1, UnityEngine.Mathf.Min(color2, colorG));
-        colorB = UnityEngine.Mathf.Max(color1, UnityEngine.Mathf.Min(color2, colorB));
+        colorR = UnityEngine.Mathf.Max(colorMin, UnityEngine.Mathf.Min(colorMax, colorR));
+        colorG = UnityEngine.Mathf.Max(colorMin, UnityEngine.Mathf.Min(colorMax, colorG));
+        colorB = UnityEngine.Mathf.Max(colorMin, UnityEngine.Mathf.Min(colorMax, colorB));
         renderer.sharedMaterial.SetColor("_horizonColor", new UnityEngine.Color(colorR, colorG, colorB, 0));
     }
 }
